@@ -436,8 +436,8 @@ public class PlayerCar_Script : MonoBehaviour
                             wheelAngle -= deltaAngle;
                         else
                             wheelAngle += deltaAngle;
-                        SetWheelRotation(wheelAngle);
                     }
+                    SetWheelRotation(wheelAngle);
                 }
             }
  
@@ -725,7 +725,11 @@ public class PlayerCar_Script : MonoBehaviour
             else if (cameraCurrentView == eCameraAngles.Hud)
             {
                 CameraButtonStyle.normal.background = NormalViewTex;
-                transform.FindChild("Main Camera").transform.Translate(new Vector3(0.0f,3.1f,-15));
+                // Undoes the Hud and BirdView steps in reverse order: back 10 degrees to level, then
+                // back to the starting pose.
+                transform.FindChild("Main Camera").transform.Translate(new Vector3(0.0f,15,-5.4f));
+                transform.FindChild("Main Camera").transform.Rotate(new Vector3(-10,0,0) );
+                transform.FindChild("Main Camera").transform.Translate(new Vector3(0.0f,-15,-10));
                 transform.FindChild("Main Camera").transform.Rotate(new Vector3(21.80141f,0,0) );
                 cameraCurrentView = eCameraAngles.Normal;
                 CameraViewChanged = false;
