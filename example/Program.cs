@@ -53,8 +53,8 @@ public static class Host
 				case "place": Find(string.Join(" ", words[1..^3])).transform.position = new Vector3(Number(words[^3]), Number(words[^2]), Number(words[^1])); break;
 				case "velocity": Find("Car").GetComponent<Rigidbody>().velocity = new Vector3(Number(words[1]), Number(words[2]), Number(words[3])); break;
 				case "rpm":
-					foreach (GameObject wheel in Engine.objects.Where(o => o.GetComponent<WheelCollider>() != null))
-						wheel.GetComponent<WheelCollider>().rpm = Number(words[1]);
+					foreach (WheelCollider wheel in Engine.objects.Select(o => o.GetComponent<WheelCollider>()).Where(w => w != null))
+						wheel.rpm = Number(words[1]);
 					break;
 				case "show": Show(Find(rest)); break;
 				case "screen": foreach (Drawn drawn in Engine.drawn) Console.WriteLine(drawn); break;
