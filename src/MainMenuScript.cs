@@ -186,7 +186,8 @@ public class MainMenuScript : MonoBehaviour {
 	{
 		GUI.skin = newSkin;
 		
-		DrawMainMenu();
+		if(!showAbout)
+			DrawMainMenu();
 		
 		if(showAbout)
 			ShowAboutWindow();

@@ -460,7 +460,7 @@ public class PlayerCar_Script : MonoBehaviour
            float dif  = Time.time - lastTime;
            if(dif >= 1.5f)
            {
-                 TotalChance=0;
+                 TotalChance--;
 
                 lastTime = Time.time;
 
@@ -904,8 +904,8 @@ public class PlayerCar_Script : MonoBehaviour
 			
 			// RotateAroundPivot changes GUI.matrix, so the wheel texture is drawn turned by
 			// rotAngle about the wheel's centre.
-			GUIUtility.RotateAroundPivot (rotAngle, pivot);
 			Matrix4x4 matrixBackup = GUI.matrix;
+			GUIUtility.RotateAroundPivot (rotAngle, pivot);
 			GUI.DrawTexture(rect, steeringTexture);
 			GUI.matrix = matrixBackup;
 

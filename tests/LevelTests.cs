@@ -202,7 +202,7 @@ public class CountdownParkingCrashTests : HostTest
 	public void RedBlockShowsTheCrashDialogWhoseMainMenuWorks()
 	{
 		PlayerPrefs.SetInt("ad", 0);
-		Run("scene 1", "frames 80", "hit RedBlock", "frames 60");
+		Run("scene 1", "frames 80", "hit RedBlock", "frames 80", "hit RedBlock", "frames 80", "hit RedBlock", "frames 60");
 		Assert.Contains("failed-frame", Drawn());
 		Assert.Equal(4, PlayerPrefs.GetInt("ad"));
 
@@ -211,23 +211,25 @@ public class CountdownParkingCrashTests : HostTest
 	}
 
 	[Fact]
-	public void CrashCountsOncePerOneAndAHalfSecondsAndWritesAdOnce()
+	public void EachCountedHitTakesOneOfThreeChancesAtMostOncePerOneAndAHalfSeconds()
 	{
 		PlayerPrefs.SetInt("ad", 0);
 		Run("scene 1", "frames 50", "hit RedBlock", "frames 1");
-		Assert.DoesNotContain("failed-frame", Drawn());
+		PlayerCar_Script car = Get<PlayerCar_Script>("Car");
+		Assert.Equal(3, car.TotalChance);
 
-		Run("frames 30", "hit RedBlock", "frames 1");
+		Run("frames 30", "hit RedBlock", "frames 20", "hit RedBlock", "frames 1");
+		Assert.Equal(2, car.TotalChance);
+		Assert.DoesNotContain("failed-frame", Drawn());
+		Assert.Equal(0, PlayerPrefs.GetInt("ad"));
+
+		Run("frames 60", "hit RedBlock", "frames 80", "hit RedBlock", "frames 1");
+		Assert.Equal(0, car.TotalChance);
 		Assert.Contains("failed-frame", Drawn());
 		Assert.Equal(4, PlayerPrefs.GetInt("ad"));
 
-		PlayerCar_Script car = Get<PlayerCar_Script>("Car");
-		float counted = car.lastTime;
 		PlayerPrefs.SetInt("ad", 0);
-		Run("frames 20", "hit RedBlock");
-		Assert.Equal(counted, car.lastTime);
-		Run("frames 60", "hit RedBlock");
-		Assert.NotEqual(counted, car.lastTime);
+		Run("frames 80", "hit RedBlock", "frames 1");
 		Assert.Equal(0, PlayerPrefs.GetInt("ad"));
 	}
 }

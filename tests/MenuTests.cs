@@ -168,6 +168,10 @@ public class MainMenuScriptTests : HostTest
 		Assert.Contains("About", Drawn());
 
 		Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=ExampleStudio", Run("tap 500 380", "frames 1"));
+		// Where the overlay's More apps lies over the menu's Exit, the overlay takes the tap.
+		string printed = Run("tap 600 375", "frames 1");
+		Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=ExampleStudio", printed);
+		Assert.DoesNotContain("Quit", printed);
 
 		Run("tap 40 455", "frames 2");
 		Assert.DoesNotContain("About", Drawn());
