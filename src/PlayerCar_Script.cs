@@ -554,7 +554,6 @@ public class PlayerCar_Script : MonoBehaviour
     /// call, while the slide-in tweens start only once through firstStart.
     /// </summary>
     public void ShowDialog(eDialogs dialog) {
-        bool tempBool = true;
         CameraViewChanged = true;
        if(dialog == eDialogs.Success)
         {
@@ -588,7 +587,7 @@ public class PlayerCar_Script : MonoBehaviour
            
             // OnGUI runs several times per frame, so without the firstStart latch the tweens would
             // restart on every call.
-            if(firstStart == tempBool)
+            if(firstStart)
             {   
                 firstStart = false;
                
@@ -631,7 +630,7 @@ public class PlayerCar_Script : MonoBehaviour
            
             GUI.EndGroup();
 
-            if(firstStart == tempBool)
+            if(firstStart)
             {
                 firstStart = false;
                 LeanTween.move( GroupRect,new Vector2(0*w,0*h),1.0f, new object[]{"ease", LeanTweenType.easeOutBack, "onComplete", new Action<int>(AnimateStar), "onCompleteParam", 1});
@@ -654,7 +653,7 @@ public class PlayerCar_Script : MonoBehaviour
            
             GUI.EndGroup();
 
-            if(firstStart == tempBool)
+            if(firstStart)
             {
                 firstStart = false;
                 LeanTween.move( GroupRect,new Vector2(0*w,0*h),1.0f, new object[]{"ease", LeanTweenType.easeOutBack, "onComplete", new Action<int>(AnimateStar), "onCompleteParam", 1});
@@ -684,7 +683,7 @@ public class PlayerCar_Script : MonoBehaviour
            
             GUI.EndGroup();
 
-            if(firstStart == tempBool)
+            if(firstStart)
             {
                 firstStart = false;
                 LeanTween.move( GroupRect,new Vector2(0*w,0*h),1.0f, new object[]{"ease", LeanTweenType.easeOutBack, "onComplete", new Action<int>(AnimateStar), "onCompleteParam", 1});
