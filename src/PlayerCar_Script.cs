@@ -558,7 +558,7 @@ public class PlayerCar_Script : MonoBehaviour
        if(dialog == eDialogs.Success)
         {
            GUI.BeginGroup(GroupRect.rect);
-           GUI.DrawTexture(DialogBoxRect.rect, (Texture)TitleTexture);
+           GUI.DrawTexture(DialogBoxRect.rect, TitleTexture);
             if(GUI.Button(LevelsMenuRect.rect, string.Empty, LevelsButtonStyle))
             {
                 if(!ShowAds)
@@ -574,15 +574,15 @@ public class PlayerCar_Script : MonoBehaviour
 
             if(GUI.Button(NextLevelRect.rect, string.Empty, NextButtonStyle))
             {
-                Application.LoadLevel((Application.loadedLevel + 1));
+                Application.LoadLevel(Application.loadedLevel + 1);
             }
 
-            GUI.DrawTexture(Star1Rect.rect,(Texture)Star);
-            GUI.DrawTexture(Star2Rect.rect,(Texture)Star);
-            GUI.DrawTexture(Star3Rect.rect,(Texture)Star);
-            GUI.DrawTexture(Star1ActiveRect.rect,(Texture)StarActive);
-            GUI.DrawTexture(Star2ActiveRect.rect,(Texture)StarActive);
-            GUI.DrawTexture(Star3ActiveRect.rect,(Texture)StarActive);
+            GUI.DrawTexture(Star1Rect.rect,Star);
+            GUI.DrawTexture(Star2Rect.rect,Star);
+            GUI.DrawTexture(Star3Rect.rect,Star);
+            GUI.DrawTexture(Star1ActiveRect.rect,StarActive);
+            GUI.DrawTexture(Star2ActiveRect.rect,StarActive);
+            GUI.DrawTexture(Star3ActiveRect.rect,StarActive);
            GUI.EndGroup();
            
             // OnGUI runs several times per frame, so without the firstStart latch the tweens would
@@ -618,7 +618,7 @@ public class PlayerCar_Script : MonoBehaviour
        else if(dialog == eDialogs.Crashed)
         {
            GUI.BeginGroup(GroupRect.rect);
-           GUI.DrawTexture(DialogBoxFRect.rect, (Texture)LevelFailedTexture);
+           GUI.DrawTexture(DialogBoxFRect.rect, LevelFailedTexture);
             if(GUI.Button(LevelsMenuFRect.rect, string.Empty, LevelsButtonStyle))
             {
                 Application.LoadLevel("MainMenu");
@@ -640,7 +640,7 @@ public class PlayerCar_Script : MonoBehaviour
         else if(dialog == eDialogs.TimeOver)
         {
             GUI.BeginGroup(GroupRect.rect);
-           GUI.DrawTexture(DialogBoxFRect.rect, (Texture)LevelFailedTexture);
+           GUI.DrawTexture(DialogBoxFRect.rect, LevelFailedTexture);
             if(GUI.Button(LevelsMenuFRect.rect, string.Empty, LevelsButtonStyle))
             {
                 Application.LoadLevel("MainMenu");
@@ -663,7 +663,7 @@ public class PlayerCar_Script : MonoBehaviour
         else if(dialog == eDialogs.Paused)
         {
             GUI.BeginGroup(GroupRect.rect);
-           GUI.DrawTexture(DialogBoxPRect.rect, (Texture)LevelPausedTexture);
+           GUI.DrawTexture(DialogBoxPRect.rect, LevelPausedTexture);
             if(GUI.Button(LevelsMenuPRect.rect, string.Empty, LevelsButtonStyle))
             {
                 Application.LoadLevel("MainMenu");
@@ -854,7 +854,7 @@ public class PlayerCar_Script : MonoBehaviour
                         PlayerPrefs.SetInt(Application.loadedLevelName, score);
                         // Finishing level n sets "LockedLevel" + n to 1. A menu reading that key
                         // is expected to unlock the level that follows.
-                        PlayerPrefs.SetInt( ("LockedLevel" + Application.loadedLevel),1);
+                        PlayerPrefs.SetInt("LockedLevel" + Application.loadedLevel,1);
                         PlayerPrefs.Save();
                         ShowDialog(eDialogs.Success);
                     }
@@ -864,7 +864,7 @@ public class PlayerCar_Script : MonoBehaviour
                         score = (int)(timeDuration - startTime);
                         PlayerPrefs.SetInt(Application.loadedLevelName, score);
                       
-                        PlayerPrefs.SetInt( ("LockedLevel" + Application.loadedLevel),1);
+                        PlayerPrefs.SetInt("LockedLevel" + Application.loadedLevel,1);
                         PlayerPrefs.Save();
                         ShowDialog(eDialogs.Success);
                     }
