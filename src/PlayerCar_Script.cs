@@ -243,7 +243,7 @@ public class PlayerCar_Script : MonoBehaviour
         transform.FindChild("MirrorCamera").camera.projectionMatrix = mat;
 
         // Lowering the centre of mass to y = 0.2 makes the car harder to tip over in sharp turns.
-        rigidbody.centerOfMass = rigidbody.centerOfMass = new Vector3 (rigidbody.centerOfMass.x, 0.2f ,rigidbody.centerOfMass.z);  
+        rigidbody.centerOfMass = new Vector3 (rigidbody.centerOfMass.x, 0.2f ,rigidbody.centerOfMass.z);  
         UpdateSettings();
         Screen.orientation =  ScreenOrientation.LandscapeLeft;
 
@@ -610,9 +610,8 @@ public class PlayerCar_Script : MonoBehaviour
 
             // This resets GUI alpha to 1 so tweened star alpha does not carry over to later GUI
             // drawing.
-            float alpha = 1.0f;
                 Color c = GUI.color;
-                c.a = alpha ;
+                c.a = 1.0f;
                 GUI.color = c;
         }
        else if(dialog == eDialogs.Crashed)
@@ -932,10 +931,8 @@ public class PlayerCar_Script : MonoBehaviour
     }
 
     public int GetFontSize(int Ratio) {
-        int size;
         // The font size is the smaller screen side divided by Ratio, so 480/20 gives 24.
-        size = Mathf.Min(Screen.width, Screen.height) / Ratio;
-        return size;
+        return Mathf.Min(Screen.width, Screen.height) / Ratio;
     }
 
  } 
