@@ -447,10 +447,10 @@ public class PlayerCar_Script : MonoBehaviour
 	/// xAxis is wheelAngle/125, so a wheel angle of 250 gives xAxis 2, which is 30 degrees at the
 	/// front wheels.
 	/// </summary>
-	public void SetWheelRotation(float WheelAngle)
+	public void SetWheelRotation(float angle)
     {
-            rotAngle = wheelAngle;
-            xAxis = wheelAngle / 125;
+            rotAngle = angle;
+            xAxis = angle / 125;
     }
 
 	 public void OnCollisionEnter (Collision contact){
